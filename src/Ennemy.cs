@@ -1,14 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum PowerType
-{
-	Neutral,
-	Fire,
-	Water,
-	Earth,
-	Electricity,
-};
+using Sprite = SpriteManager.Sprite;	//akward but needed
 
 /// <summary>
 /// Enemies register in GlobalList in Start. KillAll only flags them, and removal happens in each
@@ -71,7 +64,7 @@ public class Ennemy : MonoBehaviour
 			return Color.blue;
 		if (type == PowerType.Neutral)
 			return Color.white;
-		// Fire and Water fall through to black.
+		// Fire falls through to black.
 		return Color.black;
 	}
 

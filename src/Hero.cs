@@ -1,5 +1,7 @@
 using UnityEngine;
 
+using Sprite = SpriteManager.Sprite;	//akward but needed
+
 /// <summary>
 /// Runner hero: advances distance each unpaused frame, turns taps on element planes into strikes on
 /// matching enemies, and takes damage from any living enemy inside the enemy zone.

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+using Sprite = SpriteManager.Sprite;	//akward but needed
+
 public class LookCamera : MonoBehaviour
 {
 	public string SpriteManagerName;
