@@ -76,11 +76,15 @@ namespace UnityEngine
 			Screen.height = height;
 		}
 
-		/// <summary>One frame: Start, Update, LateUpdate and OnGUI, then destructions and loads.</summary>
+		/// <summary>
+		/// One frame: Start, Update, LateUpdate and OnGUI, then destructions and loads. The frame's
+		/// input stays readable until the next one.
+		/// </summary>
 		public static void Step(float deltaTime)
 		{
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
+			ClearInput();
 			if (sInput.Count > 0)
 			{
 				foreach (Action a in sInput[0])
@@ -109,7 +113,6 @@ namespace UnityEngine
 			Application.sLevelsToAdd.Clear();
 			foreach (int index in additive)
 				Build(index);
-			ClearInput();
 		}
 
 		/// <summary>Frames of deltaTime until the seconds have passed.</summary>

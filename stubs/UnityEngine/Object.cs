@@ -26,6 +26,16 @@ namespace UnityEngine
 				Scene.sPendingDestroy.Add(go);
 		}
 
+		/// <summary>The components of that type on the scene's active objects.</summary>
+		public static T[] FindObjectsOfType<T>() where T : Component
+		{
+			List<T> found = new List<T>();
+			foreach (GameObject go in Scene.sObjects)
+				if (go.InScene && go.activeInHierarchy && go.GetComponent<T>() is not null)
+					found.Add(go.GetComponent<T>());
+			return found.ToArray();
+		}
+
 		// A destroyed object compares equal to null, as in Unity.
 		public static bool operator ==(Object a, Object b)
 		{
