@@ -28,6 +28,9 @@ public class SpriteManager : MonoBehaviour
 	public bool autoUpdateBounds = false;
 
 	bool mAnimationsLoaded = false;
+	// Removed sprites are handed out again, so whoever still holds one gets it back when its
+	// client asks for a sprite anew.
+	Stack<Sprite> mFreeSprites = new Stack<Sprite>();
 
 	/// <summary>
 	/// One quad of the sheet, following its client's transform.
@@ -48,8 +51,8 @@ public class SpriteManager : MonoBehaviour
 		internal Vector2 lowerLeftUV, uvDimensions;
 		internal Color color = Color.white;
 
-		List<UVAnimation> m_animations = new List<UVAnimation>();
-		UVAnimation m_curAnim;
+		internal List<UVAnimation> m_animations = new List<UVAnimation>();
+		internal UVAnimation m_curAnim;
 		UVAnimInstance m_animInstance = new UVAnimInstance();
 		float m_timeSinceLastFrame;
 		int m_plays;
@@ -243,7 +246,11 @@ public class SpriteManager : MonoBehaviour
 
 	public Sprite AddSprite(GameObject client, float width, float height, Vector2 lowerLeftUV, Vector2 UVDimensions, bool billboarded)
 	{
-		Sprite sprite = new Sprite();
+		Sprite sprite = mFreeSprites.Count > 0 ? mFreeSprites.Pop() : new Sprite();
+		sprite.m_animations.Clear();
+		sprite.m_curAnim = null;
+		sprite.hidden = false;
+		sprite.color = Color.white;
 		sprite.clientTransform = client.transform;
 		sprite.width = width;
 		sprite.height = height;
@@ -269,6 +276,7 @@ public class SpriteManager : MonoBehaviour
 		activeBillboards.Remove(sprite);
 		playingAnimations.Remove(sprite);
 		sprite.m_manager = null;
+		mFreeSprites.Push(sprite);
 		RebuildArrays();
 	}
 

@@ -102,6 +102,9 @@ public class RunTests : SceneTest
 		Assert.False(hero.MeshHorsePower.activeSelf);
 		Assert.True(hero.SpriteHero.gameObject.activeSelf);
 		Assert.True(Stats.GlobalSpeedFactor < 2);
+		Assert.Equal("Run", hero.SpriteHero.Sprite.CurAnim.name);
+		Key(KeyCode.Alpha1);
+		Assert.StartsWith("Hit", hero.SpriteHero.Sprite.CurAnim.name);
 	}
 
 	[Fact]
