@@ -417,7 +417,7 @@ namespace UnityEngine
 			{
 				bool engine = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(AllInstance))
-					if (!f.IsNotSerialized && !f.IsInitOnly && (engine || f.IsPublic))
+					if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (engine || f.IsPublic))
 						f.SetValue(target, CopyValue(f.GetValue(source), map));
 			}
 		}
