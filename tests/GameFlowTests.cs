@@ -14,6 +14,7 @@ public class GameFlowTests : SceneTest
 
 		Assert.True(Levels.Until(() => Find("UpgradeHUD(Clone)") != null, 60));
 		Assert.Null(Find("Hero(Clone)"));
+		Assert.Null(Find("PlayHUD(Clone)"));
 		Assert.Equal(0, Stats.LifePoints);
 
 		Levels.Tap("ContinueBtn");
