@@ -570,7 +570,7 @@ public class Hero : MonoBehaviour
 
 		if (typeTapped != PowerType.None)
 		{
-			if (mLoadedPowerType != typeTapped)
+			if (mLoadedPowerType != typeTapped && !HorsePowerActive)
 			{
 				LoadElementSpriteSheet(typeTapped);
 			}

@@ -94,6 +94,7 @@ public class RunTests : SceneTest
 		Assert.False(hero.SpriteHero.gameObject.activeSelf);
 		Assert.False(Stats.HorseIsReady);
 		Assert.True(Stats.GlobalSpeedFactor >= 3);
+		Key(KeyCode.Alpha2);
 		Assert.True(Levels.Until(() => Stats.EnnemyHitCount > 0, 4));
 		Assert.Equal(2, Stats.RuneCount);
 		Assert.Equal(3, Stats.LifePoints);
@@ -103,8 +104,14 @@ public class RunTests : SceneTest
 		Assert.True(hero.SpriteHero.gameObject.activeSelf);
 		Assert.True(Stats.GlobalSpeedFactor < 2);
 		Assert.Equal("Run", hero.SpriteHero.Sprite.CurAnim.name);
-		Key(KeyCode.Alpha1);
-		Assert.StartsWith("Hit", hero.SpriteHero.Sprite.CurAnim.name);
+		int hits = Stats.HitCount, strikes = Stats.GetCurrentMaxConsecutiveHits() + 1;
+		for (int i = 0; i < strikes; i++)
+		{
+			Key(KeyCode.Alpha1);
+			Assert.StartsWith("Hit", hero.SpriteHero.Sprite.CurAnim.name);
+			Assert.True(Levels.Until(() => hero.SpriteHero.Sprite.CurAnim.name == "Run", 2));
+		}
+		Assert.Equal(hits + strikes, Stats.HitCount);
 	}
 
 	[Fact]
