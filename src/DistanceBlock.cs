@@ -52,7 +52,7 @@ public class DistanceBlock : MonoBehaviour
 	{
 		// The hide screen is created first, and the landscape is swapped HideScreenDelayIn seconds
 		// later so the swap happens behind it. Enemies are killed at the swap.
-		if (mTimeToNext <= 0 && mTimeToDestroyHide <= 0)
+		if (mLandscapeInstance == null && mTimeToNext <= 0 && mTimeToDestroyHide <= 0)
 		{
 			mTimeToNext = HideScreenDelayIn;
 			if (HideScreen != null)
@@ -75,16 +75,16 @@ public class DistanceBlock : MonoBehaviour
 				mTimeToDestroyHide = HideScreenDelayOut;
 				Ennemy.KillAll();
 			}
-			if (mTimeToDestroyHide > 0)
+		}
+		if (mTimeToDestroyHide > 0)
+		{
+			mTimeToDestroyHide -= Time.deltaTime;
+			if (mTimeToDestroyHide <= 0 && mHideScreen != null)
 			{
-				mTimeToDestroyHide -= Time.deltaTime;
-				if (mTimeToDestroyHide <= 0 && mHideScreen != null)
-				{
-					Destroy(mHideScreen);
-					mHideScreen = null;
-				}
+				Destroy(mHideScreen);
+				mHideScreen = null;
 			}
-		}		
+		}
 	}
 
 	void	Update()

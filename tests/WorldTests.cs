@@ -64,9 +64,13 @@ public class WorldTests : SceneTest
 		Assert.NotNull(Find("HideScreen(Clone)"));
 		Assert.Null(Find("Landscape(Clone)"));
 		Host.Run(0.6f, Dt);
-		Assert.NotNull(Find("Landscape(Clone)"));
+		GameObject landscape = Find("Landscape(Clone)");
+		Assert.NotNull(landscape);
 		GameObject first = Find("Wave(Clone)");
-		Host.Run(6, Dt);
+		Host.Run(0.5f, Dt);
+		Assert.Null(Find("HideScreen(Clone)"));
+		Assert.False(Levels.Until(() => Find("HideScreen(Clone)") != null, 6));
+		Assert.True(landscape == Find("Landscape(Clone)"));
 		Assert.True(first == null);
 		Assert.NotNull(Find("Wave(Clone)"));
 		Stats.Move(60);
