@@ -135,7 +135,7 @@ public class CinematicBloc
         }
 
         // Persistent actions
-        if (time2 >= StartTime && time2 < StartTime + Duration)
+        if (time2 >= StartTime && time1 < StartTime + Duration)
         {
             if (time2 > StartTime + Duration)
                 time2 = StartTime + Duration;

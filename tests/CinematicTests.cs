@@ -79,7 +79,7 @@ public class CinematicTests : SceneTest
 		Assert.False(target.renderer.enabled);
 		Assert.Equal(-0.5f, target.transform.localPosition.x);
 		cinematic.Execute(6.5f);
-		Assert.Equal(-0.5f, target.transform.localPosition.x);
+		Assert.Equal(1, target.transform.localPosition.x);
 		cinematic.Reset();
 		cinematic.Execute(1.5f);
 		Assert.True(target.renderer.enabled);
