@@ -77,6 +77,11 @@ public class LookCamera : MonoBehaviour
 		}
 	}
 
+	void OnDestroy()
+	{
+		DestroySprite();
+	}
+
 	public void DestroySprite()
 	{
 		if (mSprite != null)

@@ -30,6 +30,10 @@ public class RunTests : SceneTest
 		Host.Step(Dt);
 		foreach (string name in new[] { "Hero(Clone)", "PlayHUD(Clone)", "BonusSpawner(Clone)" })
 			Assert.Null(Find(name));
+		Host.Step(Dt);
+		foreach (SpriteManager sheet in Object.FindObjectsOfType<SpriteManager>())
+			if (sheet.name.Contains("BigSword"))
+				Assert.Empty(sheet.GetComponent<MeshFilter>().mesh.vertices);
 	}
 
 	[Fact]
