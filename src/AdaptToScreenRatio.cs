@@ -34,16 +34,16 @@ public class AdaptToScreenRatio : MonoBehaviour
 			var newOffset = (Vector3)(this.transform.localToWorldMatrix * RatioOffset)/factor;
 
 			Gizmos.color = Color.red;
-			Gizmos.DrawLine(transform.position, transform.position - newOffset);
+			Gizmos.DrawLine(transform.position, transform.position + newOffset);
 			Gizmos.color = Color.blue;
-			Gizmos.DrawLine(transform.position, transform.position - newOffset * AspectFactor);
+			Gizmos.DrawLine(transform.position, transform.position + newOffset * AspectFactor);
 
 			if (gameObject.renderer != null)
 			{
 				Gizmos.color = Color.red;
 				var bounds = gameObject.renderer.bounds;
 				var extents = bounds.extents;
-				Gizmos.DrawWireCube(bounds.center - newOffset, extents * 2);
+				Gizmos.DrawWireCube(bounds.center + newOffset, extents * 2);
 
 
 			}

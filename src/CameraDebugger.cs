@@ -31,7 +31,7 @@ public class CameraDebugger : MonoBehaviour
 
 		// Vertical and horizontal offsets per unit of forward distance; the horizontal one is
 		// widened by width/height.
-		var thv = Mathf.Atan(camera.fieldOfView * Mathf.Deg2Rad * 0.5f) * 1.045f;
+		var thv = Mathf.Tan(camera.fieldOfView * Mathf.Deg2Rad * 0.5f) * 1.045f;
 		var thh = thv * screenW / screenH;
 
 		var cameraT = camera.transform;

@@ -100,7 +100,7 @@ public class CatmulTest : MonoBehaviour
 		System.Collections.Generic.List<Vector3> tmpPts = new System.Collections.Generic.List<Vector3>();
 		
 		tmpPts.Add( mPts[start] );
-		for (int i = start; i < mPts.Length; i++){
+		for (int i = start; i < mPts.Length - start; i++){
 			float t = frac;
 			// The 1.01 margin keeps the t = 1 sample despite float drift from repeated adding.
 			while ( t < 1.01f ){

@@ -125,6 +125,11 @@ public class DeadGs : GameState
 				pos.x = Input.mousePosition.x;
 				pos.y = Input.mousePosition.y;
 			}
+			else
+			{
+				pos.x = Input.GetTouch(0).position.x;
+				pos.y = Input.GetTouch(0).position.y;
+			}
 
 			Camera		cam = Camera.allCameras[Camera.allCameras.Length - 1];
 			Ray			r = cam.ScreenPointToRay(pos);

@@ -505,12 +505,17 @@ public class Hero : MonoBehaviour
 			    || Input.GetKeyDown(KeyCode.Mouse0) 
 			    )
 			{
-				// Touch ray uses the screen origin; only the mouse path sets the pointer position.
+				// The ray starts at the mouse on a click, else at the touch.
 				Vector3 pos = Vector3.zero;
 				if (Input.GetKeyDown(KeyCode.Mouse0))
 				{
 					pos.x = Input.mousePosition.x;
 					pos.y = Input.mousePosition.y;
+				}
+				else
+				{
+					pos.x = Input.GetTouch(0).position.x;
+					pos.y = Input.GetTouch(0).position.y;
 				}
 				
 				Ray cameraRay = Camera.main.ScreenPointToRay(pos);

@@ -71,7 +71,7 @@ public class LookCamera : MonoBehaviour
 
 	void OnEnable()
 	{
-		if(gameObject.activeSelf)
+		if(gameObject.activeSelf && mSprite == null)
 		{
 			LoadSprite();
 		}

@@ -36,7 +36,7 @@ public class UVAnimInstance
 			if ( stepDir > 0 && anim.loopReverse == true) {
 				//adjust index and play backwards
 				stepDir = -1;
-				curFrame += stepDir;
+				curFrame = Mathf.Clamp(curFrame + stepDir, 0, anim.frames.Length - 1);
 				uv = anim.frames[curFrame];
 			} else {
 				//loop return first
@@ -52,9 +52,9 @@ public class UVAnimInstance
 				if ( anim.loopReverse == true ) {
 					//adjust index and play backwards
 					stepDir *= -1;	//FLIP
-					curFrame += stepDir;	//reverse back
+					curFrame = Mathf.Clamp(curFrame + stepDir, 0, anim.frames.Length - 1);	//reverse back
 				} else {
-					curFrame = 0;
+					curFrame = stepDir > 0 ? 0 : anim.frames.Length - 1;
 				}
 				uv = anim.frames[curFrame];
 				

@@ -65,6 +65,11 @@ public class RuleTests : SceneTest
 		UVAnimInstance reverse = new UVAnimInstance();
 		reverse.PlayInReverse(anim);
 		Assert.Equal(new[] { 2, 1, 0 }, Walk(anim, reverse));
+		anim.loopCycles = 1;
+		reverse.PlayInReverse(anim);
+		Assert.Equal(new[] { 2, 1, 0, 3, 2, 1, 0 }, Walk(anim, reverse));
+		UVAnimation single = new UVAnimation { frames = new Vector2[1], loopReverse = true, loopCycles = -1 };
+		Assert.Equal(new int[20], Walk(single, new UVAnimInstance()));
 	}
 
 	static int[] Walk(UVAnimation anim, UVAnimInstance instance)

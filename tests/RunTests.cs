@@ -66,6 +66,12 @@ public class RunTests : SceneTest
 		Assert.Equal(hits + 1, Stats.HitCount);
 		Assert.Equal(plays, weaponFx.playCount);
 		Assert.Equal(3, Stats.RuneCount);
+
+		Host.Run(0.5f, Dt);
+		Host.Touch(TouchPhase.Began, Host.ScreenPoint(Find("PlaneNeutral")));
+		Host.Step(Dt);
+		Assert.Equal(hits + 2, Stats.HitCount);
+		Assert.Equal("Element_BigSword_Neutral", hero.SpriteElement.SpriteManagerName);
 	}
 
 	[Fact]

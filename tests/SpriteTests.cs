@@ -69,6 +69,10 @@ public class SpriteTests : SceneTest
 		Assert.Equal(client.transform.position, mesh.vertices[sprite.mv3]);
 		Assert.Equal(Color.red, mesh.colors[sprite.mv4]);
 
+		look.enabled = false;
+		look.enabled = true;
+		Host.Step(Dt);
+		Assert.Equal(4, mesh.vertices.Length);
 		client.SetActive(false);
 		Host.Step(Dt);
 		Assert.Empty(mesh.vertices);

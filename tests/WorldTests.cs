@@ -178,6 +178,10 @@ public class WorldTests : SceneTest
 		Assert.Equal(42, road.vertices.Length);
 		Assert.Equal(120, road.triangles.Length);
 		Assert.Equal(20, Gizmos.Spheres.Count);
+		Find("Road").GetComponent<CatmulTest>().Closed = false;
+		Host.DrawGizmos(false);
+		Assert.Equal(22, road.vertices.Length);
+		Assert.Equal(Find("P3").transform.position, (road.vertices[20] + road.vertices[21]) * 0.5f);
 		Host.DrawGizmos(true);
 		Assert.Empty(Gizmos.Cubes);
 	}
