@@ -175,9 +175,7 @@ public class OGui : MonoBehaviour {
 		float wd = Screen.width;
 		float hd = Screen.height;
 		float deviceRatio = wd / hd;
-		float rt = w;
-		float rb = h;
-		float ratio = rt / rb;
+		float ratio = w / h;
 		float rectW = 0;
 		float rectH = 0;
 		if (ratio < deviceRatio) {//width correct
@@ -203,9 +201,7 @@ public class OGui : MonoBehaviour {
 		float hd = Screen.height;
 		float deviceRatio = wd / hd;
 		
-		float rt = w;
-		float rb = h;
-		float ratio = rt / rb;
+		float ratio = w / h;
 		
 		float rectW = 0;
 		float rectH = 0;
