@@ -55,7 +55,7 @@ public class SpriteSheetCs : MonoBehaviour
 	
 		// Cells run left to right, then down rows: index 3 on 4 columns gives u 3, v 0.
 		int u = index % colCount;
-		int v = (int)(index / colCount);
+		int v = index / colCount;
 
 		// split into horizontal and vertical index
 		// build offset
