@@ -370,8 +370,7 @@ public class Stats : MonoBehaviour
 
 	public static void ResetComboHit()
 	{
-		int prevCount = Instance.mEnnemyConsecutivePerfectCount;
-		if (prevCount > 0)
+		if (Instance.mEnnemyConsecutivePerfectCount > 0)
 			Instance.mEnnemyConsecutivePerfectCount = 0;
 	}
 	
