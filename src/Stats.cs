@@ -374,7 +374,7 @@ public class Stats : MonoBehaviour
 			Instance.mEnnemyConsecutivePerfectCount = 0;
 	}
 	
-	public static void ResetAllProcesssionAndStats()
+	public static void ResetAllProgressAndStats()
 	{
 		PlayerPrefs.SetInt("LevelBonusDistance", 0);
 		PlayerPrefs.SetInt("LevelBonusRange", 0);
@@ -391,7 +391,7 @@ public class Stats : MonoBehaviour
 		// Total earned is read before the reset clears it, then given back as spendable runes; it
 		// also becomes the new lifetime total.
 		int totalCoins = TotalGainRuneCount;
-		ResetAllProcesssionAndStats();
+		ResetAllProgressAndStats();
 		GainRunes(totalCoins);
 	}
 
